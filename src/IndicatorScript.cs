@@ -1,0 +1,27 @@
+using UnityEngine;
+using System.Collections;
+
+public class IndicatorScript : MonoBehaviour
+{
+    //BLINKS THE INDICATOR
+    void Start ()
+    {
+        StartCoroutine("Blink");
+	}
+
+
+    /// <summary>
+    /// Flips visibility every half second, then starts itself again to repeat.
+    /// </summary>
+    IEnumerator Blink()
+    {
+        yield return new WaitForSeconds(0.5f);
+        gameObject.SetActive(!gameObject.activeSelf);
+        StartCoroutine("Blink");
+    }
+	
+	void Update () 
+    {
+	
+	}
+}

@@ -85,6 +85,7 @@ public class GameManager : MonoBehaviour
         {
             return;
         }
+        CurrentLevelNum = PlayerPrefs.GetInt("CurrentLevel", 1);
         //DEVICE RESOLUTION CHECK
         print("WIDTH "+Screen.width +"HEIGHT "+Screen.height);
         
@@ -235,6 +236,15 @@ public class GameManager : MonoBehaviour
 
     void PlayObjSound()
     {
+        ObjectiveSound.Play();
+    }
+
+    // Ends a milk level, where Awake set nothing up.
+    IEnumerator LevelComplete()
+    {
+        gameState = GameState.LevelSuccess;
+        GameObject.Find("UIManager").GetComponent<UIManager>().ShowLevelSuccess();
+        yield break;
     }
 
     IEnumerator DisableOcean()

@@ -16,7 +16,7 @@ public class IndicatorScript : MonoBehaviour
     IEnumerator Blink()
     {
         yield return new WaitForSeconds(0.5f);
-        gameObject.SetActive(!gameObject.activeSelf);
+        gameObject.renderer.enabled = !gameObject.renderer.enabled;
         StartCoroutine("Blink");
     }
 	

@@ -48,6 +48,7 @@ public class LevelSelection : MonoBehaviour, IuserInIcentivizedCallback {
     void Start()
     {
         Time.timeScale = 1;
+        CoinSS = CoinsText;
         UnlockLevelList.initialize();
         TenlogixAds.logScreen("Level Selection");
         BGSound = GameObject.Find("BGsound");
@@ -300,8 +301,8 @@ public class LevelSelection : MonoBehaviour, IuserInIcentivizedCallback {
         }
 
         /// <summary>
-        /// Five seconds after UpdateCoinsText is called, adds 5000 coins; CoinSS is never assigned
-        /// in this class.
+        /// Five seconds after UpdateCoinsText is called, adds 5000 coins and shows them on CoinSS,
+        /// the coin text.
         /// </summary>
         IEnumerator Addcoins()
         {

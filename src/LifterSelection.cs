@@ -30,6 +30,7 @@ public class LifterSelection : MonoBehaviour,IinAppPurchaseEvents {
         // lock.
         PlayerPrefs.SetInt("Lifter1Unlock", 1);
         PlayerPrefs.SetInt("Lifter2Unlock", 1);
+        StartCoroutine("Blink");
         if (GameObject.Find("BGsound"))
         {
             GameObject.Find("BGsound").transform.position = GameObject.Find("Main Camera").transform.position;

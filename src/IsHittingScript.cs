@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Tells WeaponHit whether its fighter is swinging: "Attack" for a prisoner, "Attack1" for the
+/// player's hit button.
+/// </summary>
+public class IsHittingScript : MonoBehaviour
+{
+    public bool isHitting
+    {
+        get { return GetComponent<Animator>().GetBool("Attack") || GetComponent<Animator>().GetBool("Attack1"); }
+    }
+}

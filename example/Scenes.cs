@@ -231,10 +231,10 @@ public static class Scenes
         gm.Ocean = Thing("Ocean");
         gm.busLights = Thing("BusLights", null, false);
         gm.Directional = With<Light>(Make("Directional Light"), l => l.intensity = 0.5f);
-        gm.damageSlider = With<Slider>(Make("DamageSlider", gameplayUi), s => s.value = 1);
+        gm.damageSlider = With<Slider>(Make("DamageSlider"), s => s.value = 1);
         gm.TrafficText = Label("TrafficText", "Traffic hit!", null, false).gameObject;
         gm.parkingImage = With<Image>(Make("ParkingImage", null, false)).gameObject;
-        gm.timeBar = Label("TimeBar", "", gameplayUi, false).gameObject;
+        gm.timeBar = Label("TimeBar", "", null, false).gameObject;
         gm.CamPos = Make("TopCamPos");
         gm.EngineSound = Sound("EngineSound");
         gm.SirenSound = Sound("SirenSound", null, true);

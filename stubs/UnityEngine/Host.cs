@@ -16,7 +16,7 @@ namespace UnityEngine
     {
         class Routine { public MonoBehaviour owner; public IEnumerator body; public int frame; public double until; public bool dead; }
         class Timed { public MonoBehaviour owner; public string method; public Action action; public double at; public float repeat; public bool dead; }
-        class Contact { public GameObject a, b; public string kind; }
+        class Contact { public GameObject a, b; public string kind; public bool entered; }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Routine> routines = new List<Routine>();
@@ -61,9 +61,12 @@ namespace UnityEngine
             Wake();
             EachBehaviour(b => { if (b.enabled && !b.started) { b.started = true; Call(b, "Start", null); } });
             EachBehaviour(b => { if (b.enabled && b.started) Call(b, "FixedUpdate", null); });
+            // A contact begins in the first frame both sides are live, and stays from then on.
             foreach (Contact c in contacts.ToArray())
             {
-                if (Live(c.a) && Live(c.b)) { Send(c.a, c.kind + "Stay", c.b); Send(c.b, c.kind + "Stay", c.a); }
+                string message = c.entered ? "Stay" : "Enter";
+                c.entered = Live(c.a) && Live(c.b);
+                if (c.entered) { Send(c.a, c.kind + message, c.b); Send(c.b, c.kind + message, c.a); }
             }
             EachBehaviour(b => { if (b.enabled && b.started) Call(b, "Update", null); });
             foreach (Routine r in routines.ToArray())
@@ -92,12 +95,10 @@ namespace UnityEngine
             Input.mouseDown = false;
         }
 
-        /// <summary>Two objects begin to touch: trigger messages if either collider is a trigger, else collision ones.</summary>
+        /// <summary>Two objects touch from the next frame: trigger messages if either collider is a trigger, else collision ones.</summary>
         public static void Touch(GameObject a, GameObject b)
         {
-            Contact c = new Contact { a = a, b = b, kind = IsTrigger(a) || IsTrigger(b) ? "OnTrigger" : "OnCollision" };
-            contacts.Add(c);
-            if (Live(a) && Live(b)) { Send(a, c.kind + "Enter", b); Send(b, c.kind + "Enter", a); }
+            contacts.Add(new Contact { a = a, b = b, kind = IsTrigger(a) || IsTrigger(b) ? "OnTrigger" : "OnCollision" });
         }
 
         public static void Part(GameObject a, GameObject b)
@@ -105,7 +106,7 @@ namespace UnityEngine
             Contact c = contacts.Find(k => (k.a == a && k.b == b) || (k.a == b && k.b == a));
             if (c == null) return;
             contacts.Remove(c);
-            if (Live(a) && Live(b)) { Send(a, c.kind + "Exit", b); Send(b, c.kind + "Exit", a); }
+            if (c.entered && Live(a) && Live(b)) { Send(a, c.kind + "Exit", b); Send(b, c.kind + "Exit", a); }
         }
 
         static bool IsTrigger(GameObject o) { return o.collider != null && o.collider.isTrigger; }

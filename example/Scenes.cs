@@ -322,9 +322,11 @@ public static class Scenes
         GameObject audios = Make("Audios");
         Sound("Buzzer", audios);
         Sound("LevelSuccessSound", audios);
+        // Prefabs that the scripts copy without activating them wait under an inactive holder.
+        GameObject prefabs = Make("Prefabs", null, false);
         AssignPArticleList effects = With<AssignPArticleList>(Make("ParticleList"));
-        effects.particlesList = Enumerable.Range(1, 9).Select(i => Thing("Explosion" + i, null, false)).ToArray();
-        effects.bloodParticle = Thing("Blood", null, false);
+        effects.particlesList = Enumerable.Range(1, 9).Select(i => Thing("Explosion" + i, prefabs)).ToArray();
+        effects.bloodParticle = Thing("Blood", prefabs);
         effects.HitSound = Sound("HitSound", effects.gameObject);
         effects.soundList = Assets<AudioClip>("hit", 3);
         for (int i = 0; i < 3; i++) Make("PrisonerPosition", null, true, "PrisonerPosition").transform.position = new Vector3(20 * i - 20, 0, 30);
@@ -355,6 +357,7 @@ public static class Scenes
         With<HeroCtrl>(police);
 
         GameObject gangster = Thing("Gangster", null, false);
+        With<Collider>(gangster);
         With<Animator>(gangster);
         With<NavMeshAgent>(gangster);
         With<AIEnemyHit>(gangster);

@@ -19,6 +19,7 @@ public abstract class SceneTest
         LoadingTimer.iterator = 0;
         MilkManager.emptyCount = 0;
         LevelSelection.canCheckText = false;
+        GSSAndroidInApp.AndroidInAppPurchases.answersPaid = false;
     }
 
     protected static void Load(string scene, params string[] steps)

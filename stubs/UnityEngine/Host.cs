@@ -45,7 +45,6 @@ namespace UnityEngine
             LevelRequested = null;
             Application.loadedLevel = level;
             Application.loadedLevelName = levelName;
-            GSSAndroidInApp.AndroidInAppPurchases.answersPaid = false;
         }
 
         public static void Run(float seconds)

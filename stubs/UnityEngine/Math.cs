@@ -120,6 +120,5 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
         public static float deltaTime { get; internal set; }
-        public static float time { get { return (float)Host.clock; } }
     }
 }

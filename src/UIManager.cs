@@ -31,9 +31,10 @@ public class UIManager : MonoBehaviour
         DisableGamePlayUI();
         LevelFailPanel.SetActive(true);
         // The reason is GameManager's, in the scenes that have one.
-        if (GameObject.Find("GameManager"))
+        GameObject GM = GameObject.Find("GameManager");
+        if (GM)
         {
-            FailReasonText.text = GameObject.Find("GameManager").GetComponent<GameManager>().gameoverTextGM;
+            FailReasonText.text = GM.GetComponent<GameManager>().gameoverTextGM;
         }
     }
 }

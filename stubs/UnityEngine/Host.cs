@@ -289,14 +289,15 @@ namespace UnityEngine
             Console.Error.WriteLine(e.GetType().Name + " in " + target.GetType().Name + " on " + target.name + ": " + e.Message);
         }
 
-        internal static Object Clone(Object original)
+        // The game copies whole objects (prefabs) only.
+        internal static GameObject Clone(Object original)
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
+            GameObject source = (GameObject)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = Copy(source, null, map);
             copy.name = source.name + "(Clone)";
             foreach (Component c in map.Values.OfType<Component>()) Remap(c, map);
-            return map[original];
+            return copy;
         }
 
         static GameObject Copy(GameObject source, Transform parent, Dictionary<Object, Object> map)

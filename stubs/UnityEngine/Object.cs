@@ -27,10 +27,9 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            Object copy = Host.Clone(original);
-            Transform t = copy is GameObject ? ((GameObject)copy).transform : ((Component)copy).transform;
-            t.position = position;
-            t.rotation = rotation;
+            GameObject copy = Host.Clone(original);
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
             return copy;
         }
 

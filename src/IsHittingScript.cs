@@ -8,6 +8,10 @@ public class IsHittingScript : MonoBehaviour
 {
     public bool isHitting
     {
-        get { return GetComponent<Animator>().GetBool("Attack") || GetComponent<Animator>().GetBool("Attack1"); }
+        get
+        {
+            Animator anim = GetComponent<Animator>();
+            return anim.GetBool("Attack") || anim.GetBool("Attack1");
+        }
     }
 }

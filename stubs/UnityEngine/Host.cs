@@ -176,7 +176,7 @@ namespace UnityEngine
                 EachBehaviour(b =>
                 {
                     if (!b.awoken) { b.awoken = woke = true; Call(b, "Awake", null); }
-                    if (b.enabled && !b.enableSeen && b.gameObject.activeInHierarchy) { b.enableSeen = woke = true; Call(b, "OnEnable", null); }
+                    if (b.enabled && !b.enableSeen) { b.enableSeen = woke = true; Call(b, "OnEnable", null); }
                 });
             }
             foreach (GameObject o in objects)

@@ -172,6 +172,7 @@ public class GameManager : MonoBehaviour
        QualitySettings.pixelLightCount = 0;
        StartCoroutine("DisableOcean");
        Bus.SetActive(true);
+       FollowHeli.GetComponent<MoveTowardsCar>().FollowObject = Bus;
        // Must follow the choice of Bus, since the camera is that vehicle's SideCam child.
        AnimatedCam = Bus.transform.FindChild("SideCam").gameObject;
         //FIND START, END AND STOPS FROM LEVEL HIERARCHY
@@ -530,6 +531,7 @@ public class GameManager : MonoBehaviour
         Bus.transform.FindChild("CamPos").localRotation = Quaternion.identity;
         AnimatedCam = Bus.transform.FindChild("SideCam").gameObject;
         Bus.SetActive(true);
+        FollowHeli.GetComponent<MoveTowardsCar>().FollowObject = Bus;
         Bus.transform.FindChild("engineidle").gameObject.SetActive(true);
                
     }

@@ -137,6 +137,15 @@ public class DrivingTests : SceneTest
     }
 
     [Fact]
+    public void Helicopter_ChasesTheLevelsVehicle_NotTheHiddenBus()
+    {
+        Load("edy", "CurrentLevel=5", "GameManager.EngineStarted", "3.6", "Jeep@40,0,900", "FollowHeli@0,20,0", "0.1");
+        Assert.False(Shown("BustCountDown"));
+        Do("FollowHeli@40,20,900", "0.1");
+        Assert.True(Shown("BustCountDown"));
+    }
+
+    [Fact]
     public void Controls_LightsCameraTargetReverseBeepAndNextVehicle()
     {
         Load("edy", "CurrentLevel=6", "GameManager.lightActions");
@@ -153,6 +162,7 @@ public class DrivingTests : SceneTest
         Do("GameManager.ChangeTargetCar");
         Assert.True(Shown("Jeep") && !Shown("Taxi") && Shown("EndPoint2") && Shown("engineidle"));
         Assert.Same(Obj("Jeep"), Obj("MAIN").GetComponent<CarMain>().SelectedCar);
+        Assert.Same(Obj("Jeep"), Obj("FollowHeli").GetComponent<MoveTowardsCar>().FollowObject);
     }
 
     [Fact]

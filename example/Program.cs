@@ -11,7 +11,15 @@ public static class Program
             Console.WriteLine("usage: SCENE[:LEVEL] [STEP...]   SCENE: menu, lifter, edy, prison, milk");
             return;
         }
-        string screen = Scenes.Play(args[0], args.Skip(1).ToArray());
+        string screen;
+        try { screen = Scenes.Play(args[0], args.Skip(1).ToArray()); }
+        catch (ArgumentException e)
+        {
+            // A refused or unknown step ends the run with one line.
+            Console.Error.WriteLine(e.Message);
+            Environment.ExitCode = 1;
+            return;
+        }
         Console.WriteLine("==== screen ====");
         Console.WriteLine(screen);
     }

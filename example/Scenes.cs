@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -21,6 +22,8 @@ public static class Scenes
     }
 
     static bool started;
+    static readonly string[] SceneNames = { "menu", "lifter", "edy", "prison", "milk" };
+    const string StoreOnly = ": refused, only the store's answer unlocks a vehicle";
 
     public static void Load(string scene)
     {
@@ -40,13 +43,19 @@ public static class Scenes
 
     /// <summary>
     /// Key=N sets PlayerPrefs; Obj.Method[:X] sends a message; A+B and A-B begin and end a contact;
-    /// A@x,y,z moves A; click:x,y presses the mouse for a frame; a bare number runs that many seconds.
+    /// A@x,y,z moves A; A~x,y,z sets A's Rigidbody velocity; click:x,y presses the mouse for a frame;
+    /// a bare number runs that many seconds; a scene's name loads it anew, keeping PlayerPrefs and statics.
     /// An object is Name or Name#k, the k-th active object of that name.
     /// </summary>
     public static void Do(string step)
     {
         double seconds;
         int eq = step.IndexOf('=');
+        if (SceneNames.Contains(step.Split(':')[0]))
+        {
+            Load(step);
+            return;
+        }
         // Anything but PlayerPrefs happens once the scene has started (its first frame).
         if (eq < 0 && !started)
         {
@@ -56,6 +65,7 @@ public static class Scenes
         if (double.TryParse(step, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Host.Run((float)seconds);
         else if (eq > 0)
         {
+            if (Regex.IsMatch(step, @"^Lifter\d+Unlock=")) throw new ArgumentException(step + StoreOnly);
             int value;
             if (int.TryParse(step.Substring(eq + 1), out value)) PlayerPrefs.SetInt(step.Substring(0, eq), value);
             else PlayerPrefs.SetString(step.Substring(0, eq), step.Substring(eq + 1));
@@ -65,15 +75,18 @@ public static class Scenes
             float[] xy = Numbers(step.Substring(6));
             Host.Click(xy[0], xy[1]);
         }
-        else if (step.Contains("@"))
+        else if (step.Contains("@") || step.Contains("~"))
         {
-            float[] p = Numbers(step.Substring(step.IndexOf('@') + 1));
-            Obj(step.Substring(0, step.IndexOf('@'))).transform.position = new Vector3(p[0], p[1], p[2]);
+            string[] parts = step.Split('@', '~');
+            float[] p = Numbers(parts[1]);
+            if (step.Contains("@")) Obj(parts[0]).transform.position = new Vector3(p[0], p[1], p[2]);
+            else Obj(parts[0]).rigidbody.velocity = new Vector3(p[0], p[1], p[2]);
         }
         else if (step.Contains("."))
         {
             string[] call = step.Split(new[] { ':' }, 2);
             int dot = call[0].LastIndexOf('.');
+            if (typeof(GSSAndroidInApp.IinAppPurchaseEvents).GetMethod(call[0].Substring(dot + 1)) != null) throw new ArgumentException(step + StoreOnly);
             object arg = null;
             if (call.Length > 1) arg = Host.FindAll(call[1].Split('#')[0]).Length > 0 ? (object)Obj(call[1]) : float.Parse(call[1], CultureInfo.InvariantCulture);
             Obj(call[0].Substring(0, dot)).SendMessage(call[0].Substring(dot + 1), arg);
@@ -165,11 +178,11 @@ public static class Scenes
         menu.MainCamera = camera.gameObject;
         menu.CoinsText = Label("CoinsText", "");
         menu.ObjText = Label("ObjText", "");
-        menu.LevelText = Label("LevelText", "2/10");
+        menu.LevelText = Label("LevelText", "1/10");
         menu.LevelTextures = Assets<Texture>("level", 10);
         menu.selectedLevelTextures = Assets<Texture>("selected level", 6);
         GameObject image = Make("LevelImage");
-        With<RawImage>(image, r => r.texture = menu.LevelTextures[1]);
+        With<RawImage>(image, r => r.texture = menu.LevelTextures[0]);
         With<TweenPosition>(image, t => { t.to = new Vector3(-800, 0, 0); t.duration = 0.5f; });
         menu.LevelImage = image;
         menu.LeftBtn = With<Button>(Make("LeftBtn"));
@@ -359,7 +372,8 @@ public static class Scenes
         GameObject gangster = Thing("Gangster", null, false);
         With<Collider>(gangster);
         With<Animator>(gangster);
-        With<NavMeshAgent>(gangster);
+        With<NavMeshAgent>(gangster, a => a.stoppingDistance = 2);
+        With<NavAgentMove>(gangster, n => n.police = true);
         With<AIEnemyHit>(gangster);
 
         GeneratePrisoners spawner = With<GeneratePrisoners>(Make("generatePrisons"));

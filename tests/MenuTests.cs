@@ -30,7 +30,9 @@ public class MenuTests : SceneTest
     [Fact]
     public void Carousel_StopsAtTheFirstLevelAndAtTen()
     {
-        Load("menu", "UnlockedLevel=12", "LevelSelected=9", "LevelSelection.RightBtnPressed", "1.1");
+        Load("menu", "UnlockedLevel=12", "LevelSelected=9");
+        Assert.Equal("1/10", Text("LevelText"));
+        Do("LevelSelection.RightBtnPressed", "1.1");
         Assert.Equal("2/10", Text("LevelText"));
         Do("LevelSelection.LeftBtnPressed", "1.1", "LevelSelection.LeftBtnPressed", "1.1");
         Assert.Equal("1/10", Text("LevelText"));
@@ -117,7 +119,7 @@ public class MenuTests : SceneTest
         Do("Loading.EndAnimation", "0.1");
         Assert.False(Shown("LoadingScreen"));
         Assert.Contains("MenuMusic: plays MenuMusic", Host.Screen());
-        Load("menu", "0.1");
+        Do("menu", "0.1");
         Assert.False(Shown("LoadingScreen"));
     }
 

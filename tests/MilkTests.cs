@@ -20,12 +20,9 @@ public class MilkTests : SceneTest
     [Fact]
     public void ShopFill_NothingAt4UnitsASecond()
     {
-        Load("milk", "Vehicle+MilkShop");
-        Obj("Vehicle").rigidbody.velocity = new Vector3(3.9f, 0, 0);
-        Do("1.1");
+        Load("milk", "Vehicle+MilkShop", "Vehicle~3.9,0,0", "1.1");
         Assert.Equal("1", Text("MilkBottleNum"));
-        Obj("Vehicle").rigidbody.velocity = new Vector3(4, 0, 0);
-        Do("2");
+        Do("Vehicle~4,0,0", "2");
         Assert.Equal("1", Text("MilkBottleNum"));
     }
 
@@ -49,9 +46,7 @@ public class MilkTests : SceneTest
     {
         Load("milk", "Vehicle+House1", "4");
         Assert.Equal("0/3", Text("DropPoints_Num"));
-        Load("milk", "Vehicle+MilkShop", "3.1", "Vehicle-MilkShop", "Vehicle+House1");
-        Obj("Vehicle").rigidbody.velocity = new Vector3(2, 0, 0);
-        Do("4");
+        Load("milk", "Vehicle+MilkShop", "3.1", "Vehicle-MilkShop", "Vehicle+House1", "Vehicle~2,0,0", "4");
         Assert.Equal("0/3", Text("DropPoints_Num"));
     }
 

@@ -161,6 +161,16 @@ public class PrisonTests : SceneTest
     }
 
     [Fact]
+    public void PrisonerAI_TheLevel8GangsterWalksToThePlayerAndSwings()
+    {
+        Load("prison", "LevelSelected=8", "0.2", "Gangster@0,0,20", "1");
+        Assert.False(Anim("Gangster").GetBool("Attack"));
+        Do("2.1");
+        Assert.Equal(2f, Obj("Gangster").transform.position.z, 1);
+        Assert.True(Anim("Gangster").GetBool("Attack"));
+    }
+
+    [Fact]
     public void PrisonerAI_PatrolsBetweenPoints()
     {
         Load("prison", "LevelSelected=3", "15.1");

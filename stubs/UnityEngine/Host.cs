@@ -144,6 +144,8 @@ namespace UnityEngine
             if (c is Button) return ((Button)c).interactable ? "button" : "button off";
             if (c is Light) return "light " + Number(((Light)c).intensity);
             if (c is Renderer) return ((Renderer)c).enabled ? "seen" : "hidden";
+            if (c is Camera) return "camera";
+            if (c is ParticleEmitter) return ((ParticleEmitter)c).enabled && ((ParticleEmitter)c).emit ? "emits" : null;
             AudioSource audio = c as AudioSource;
             if (audio != null) return audio.isPlaying ? "plays " + (audio.clip ? audio.clip.name : "sound") + " at " + Number(audio.volume) : null;
             Animator anim = c as Animator;

@@ -222,7 +222,7 @@ public static class Scenes
         menu.indicators = new[] { Thing("Indicator1"), Thing("Indicator2", null, false) };
     }
 
-    // "scene for edy": the driving levels 1 to 7, picked by PlayerPrefs CurrentLevel.
+    // "scene for edy": the driving levels 1 to 8, picked by PlayerPrefs CurrentLevel.
     public static void Edy(int level)
     {
         Host.Reset(level, "scene for edy");
@@ -252,12 +252,12 @@ public static class Scenes
         gm.EngineSound = Sound("EngineSound");
         gm.SirenSound = Sound("SirenSound", null, true);
         gm.ObjectiveSound = Sound("ObjectiveSound");
-        gm.objSounds = Assets<AudioClip>("objective", 7);
+        gm.objSounds = Assets<AudioClip>("objective", 8);
         // Children by level: Stop, a "time"-tagged child named by its seconds, EndPoint2, Snow,
         // PickupLevel and the forklift Load.
-        string[] contents = { "Stop Stop", "", "Stop", "time:20", "Snow Stop", "EndPoint2", "PickupLevel Load" };
-        gm.Levels = new GameObject[7];
-        for (int i = 0; i < 7; i++)
+        string[] contents = { "Stop Stop", "", "Stop", "time:20", "Snow Stop", "EndPoint2", "PickupLevel Load", "" };
+        gm.Levels = new GameObject[8];
+        for (int i = 0; i < 8; i++)
         {
             GameObject lvl = Make("Level" + (i + 1), null, false);
             GameObject start = Make("START", lvl);

@@ -157,7 +157,7 @@ public class GameManager : MonoBehaviour
             Map.SetActive(false);
         }
 
-        else if(CurrentLevelNum==7)
+        else if(CurrentLevelNum==7 || CurrentLevelNum==8)
         {
            
             Enviornments[0].SetActive(false);
@@ -256,7 +256,7 @@ public class GameManager : MonoBehaviour
 
     IEnumerator RemoveTweenVol()
      {
-        yield return new WaitForSeconds(1);
+        yield return new WaitForSeconds(1.5f);
         Destroy(BGSound.GetComponent<TweenVolume>());
      }
 
@@ -373,7 +373,7 @@ public class GameManager : MonoBehaviour
            Car_Control.SelectCar(Car_Control.Cars[0]);
         }
 
-        else if(CurrentLevelNum==7)
+        else if(CurrentLevelNum==7 || CurrentLevelNum==8)
         {
 
             Car_Control.SelectCar(Car_Control.Cars[2]);

@@ -159,7 +159,7 @@ public class GeneratePrisoners : MonoBehaviour
                     positionPrisoners = new Vector3(Random.Range(ReferenceObject[rnint].transform.position.x, ReferenceObject[rnint].transform.position.x - 7.0f), ReferenceObject[rnint].transform.position.y, ReferenceObject[rnint].transform.position.z);
                     rotationPrisoner = ReferenceObject[rnint].transform.rotation;
                     hasShield = false;
-                    canPatrol = Random.Range(0, 1) == 0 ? false : true;
+                    canPatrol = Random.Range(0, 2) == 0 ? false : true;
                     attackCooldown = 2.5f;
                     break;
                 case 6:
@@ -170,7 +170,7 @@ public class GeneratePrisoners : MonoBehaviour
                     rotationPrisoner = ReferenceObject[rnint].transform.rotation;
                     prisonhasBat = false;
                     hasShield = false;
-                    canPatrol = Random.Range(0, 1) == 0 ? false : true;
+                    canPatrol = Random.Range(0, 2) == 0 ? false : true;
                     attackCooldown = 2.0f;
                     break;
 
@@ -182,7 +182,7 @@ public class GeneratePrisoners : MonoBehaviour
                     rotationPrisoner = ReferenceObject[rnint].transform.rotation;
                     prisonhasBat = false;
                     hasShield = false;
-                    canPatrol = Random.Range(0, 1) == 0 ? false : true;
+                    canPatrol = Random.Range(0, 2) == 0 ? false : true;
                     attackCooldown = 2.5f;
                     break;
                 case 8:
@@ -191,7 +191,7 @@ public class GeneratePrisoners : MonoBehaviour
                     canAIEnemyHit = true;
                     positionPrisoners = new Vector3(Random.Range(ReferenceObject[rnint].transform.position.x, ReferenceObject[rnint].transform.position.x - 7.0f), ReferenceObject[rnint].transform.position.y, ReferenceObject[rnint].transform.position.z);
                     rotationPrisoner = ReferenceObject[rnint].transform.rotation;
-                    canPatrol = Random.Range(0, 1) == 0 ? false : true;
+                    canPatrol = Random.Range(0, 2) == 0 ? false : true;
                     attackCooldown = 2.0f;
                     break;
                 case 9:
@@ -200,7 +200,7 @@ public class GeneratePrisoners : MonoBehaviour
                     canAIEnemyHit = true;
                     positionPrisoners = new Vector3(Random.Range(ReferenceObject[rnint].transform.position.x, ReferenceObject[rnint].transform.position.x - 7.0f), ReferenceObject[rnint].transform.position.y, ReferenceObject[rnint].transform.position.z);
                     rotationPrisoner = ReferenceObject[rnint].transform.rotation;
-                    canPatrol = Random.Range(0, 1) == 0 ? false : true;
+                    canPatrol = Random.Range(0, 2) == 0 ? false : true;
                     attackCooldown = 2.0f;
                     break;
                 // Levels outside 1 to 9 change nothing, so prisonersCount keeps its Inspector

@@ -252,6 +252,8 @@ public class LevelSelection : MonoBehaviour, IuserInIcentivizedCallback {
         /// </summary>
         void MoveLevelImage()
         {
+            // Drops the last slide's RemoveTweenn, which would turn the arrows on mid-slide.
+            LevelImage.GetComponent<TweenPosition>().onFinished.Clear();
             LevelImage.GetComponent<TweenPosition>().onFinished.Add(new EventDelegate(this, "RemoveTweenMoveBack"));
              LevelImage.GetComponent<TweenPosition>().PlayForward();
         }

@@ -26,15 +26,15 @@ public class LiftObjectScript : MonoBehaviour
         Debug.DrawLine(base.transform.position, hitInfo.point);
         // Hysteresis: it becomes lifted only between 3 and 6, and clears only below 2, so heights
         // from 2 to 3 or 6 to 30 keep the previous state.
-        if (hitInfo.distance > 3f && hitInfo.distance < 6f)
+        if (hitDistance > 3f && hitDistance < 6f)
         {
             isLifted = true;
         }
-        else if (hitInfo.distance < 2f && isLifted)
+        else if (hitDistance < 2f && isLifted)
         {
             isLifted = false;
         }
-        if (hitInfo.distance > 30f)
+        if (hitDistance > 30f)
         {
             isLifted = false;
             if (GM.gameState == GameManager.GameState.InGame)

@@ -59,12 +59,14 @@ public class MilkManager : MonoBehaviour
 	}
 	/// <summary>
 	/// This advances the scene 3 unloading stage three seconds after a stage ends.
+	/// The next stage drains over its own 5 seconds of rate.
 	/// </summary>
 	IEnumerator Delay()
 	{
 	
 		yield return new WaitForSeconds(3);
 		emptyCount ++;
+		rate = 0;
 		Debug.Log(emptyCount);
 	}
 	public void EmptyMilkTanker()

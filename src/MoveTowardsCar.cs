@@ -62,7 +62,7 @@ public class MoveTowardsCar : MonoBehaviour
 
 			if(startTimer)
 			{
-				bustTime += Time.fixedDeltaTime;
+				bustTime += Time.deltaTime;
 				BustCountDownText.SetActive(true);
 				// The time shown is maxBustTime minus the rounded elapsed seconds, so with 3 it
 				// reads 3, 2, 1, 0.

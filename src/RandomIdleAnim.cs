@@ -27,7 +27,7 @@ public class RandomIdleAnim : MonoBehaviour {
 			{
 				currentTime = 0;
 				this.gameObject.GetComponent<Animator>().SetBool("RandomIdle"+lastIndex,false);
-				lastIndex = Random.Range(0,5);
+				lastIndex = Random.Range(1,5);
 				this.gameObject.GetComponent<Animator>().SetBool("RandomIdle"+lastIndex,true);
 			}
 		}

@@ -30,6 +30,7 @@ public class DrivingTests : SceneTest
     [InlineData(4, "Taxi", "City", true)]
     [InlineData(6, "Taxi", "Jungle Snowland", true)]
     [InlineData(7, "Bus", "Snowland", false)]
+    [InlineData(8, "Bus", "Snowland", false)]
     public void SetUp_EachLevelsVehicleWorldAndMap(int level, string vehicle, string worlds, bool map)
     {
         Load("edy", "CurrentLevel=" + level, "GameManager.EngineStarted", "2.1");
@@ -123,12 +124,17 @@ public class DrivingTests : SceneTest
         Do("Bus@0,0,200", "0.1");
         Assert.False(Shown("BustCountDown"));
         List<string> shown = new List<string>();
+        int frames = 0;
+        // Physics at 100 steps a second while frames come 50 a second: the bust still takes 3 s.
+        Time.fixedDeltaTime = 0.01f;
         for (int i = 0; i < 2000 && !Shown("BustCam"); i++)
         {
             Host.Step();
+            if (Shown("BustCountDown")) frames++;
             if (Shown("BustCountDown") && !shown.Contains(Text("BustCountDown"))) shown.Add(Text("BustCountDown"));
         }
         Assert.Equal("3 2 1 0", string.Join(" ", shown));
+        Assert.InRange(frames, 148, 152);
         Assert.True(Shown("car") && Braking && !Shown("GamePlayUI"));
         Do("2.9");
         Assert.False(Shown("LevelFail"));
@@ -184,6 +190,9 @@ public class DrivingTests : SceneTest
     {
         Load("edy", "CurrentLevel=7", "Load@60,4,20", "0.1");
         LiftObjectScript load = Obj("Load").GetComponent<LiftObjectScript>();
+        Assert.True(load.isLifted);
+        // Below the ground the ray finds nothing, and the last height holds.
+        Do("Load@60,-1,20", "0.1");
         Assert.True(load.isLifted);
         Do("Load@60,2.5,20", "0.1");
         Assert.True(load.isLifted);

@@ -138,9 +138,20 @@ public class MenuTests : SceneTest
         string output = Output(() =>
         {
             TimerHandler.SetTimer();
+            TimerHandler.SetTimer();
+            TimerHandler.SetTimer();
             for (int i = 0; i < 50 && TimerHandler.aTime.Enabled; i++) Thread.Sleep(100);
         });
         Assert.Single(Regex.Matches(output, "interstitial shown"));
         Assert.False(TimerHandler.aTime.Enabled);
+        // A later call shows one more, whatever the calls before it.
+        Thread.Sleep(200);
+        output = Output(() =>
+        {
+            TimerHandler.SetTimer();
+            for (int i = 0; i < 50 && TimerHandler.aTime.Enabled; i++) Thread.Sleep(100);
+            Thread.Sleep(200);
+        });
+        Assert.Single(Regex.Matches(output, "interstitial shown"));
     }
 }

@@ -76,7 +76,9 @@ public class MilkTests : SceneTest
         Assert.False(Obj("MilkShop").collider.enabled);
         Do("3");
         Assert.Equal(1, MilkManager.emptyCount);
-        Do("Player-MilkShop", "Player+House2", "10.1", "Player-House2", "Player+MilkShop", "0.1");
+        Do("Player-MilkShop", "Player+House2", "10.1", "Player-House2", "Player+MilkShop", "2.5");
+        Assert.Equal(0.5f, Tank, 2);
+        Do("2.6");
         Assert.Equal(0.3f, Tank);
     }
 

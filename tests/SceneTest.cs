@@ -15,6 +15,7 @@ public abstract class SceneTest
     protected SceneTest()
     {
         PlayerPrefs.DeleteAll();
+        Time.fixedDeltaTime = 0.02f;
         HealthScript.prisonerDeathCount = 0;
         LoadingTimer.iterator = 0;
         MilkManager.emptyCount = 0;

@@ -51,6 +51,8 @@ namespace SelteMex
 				aTime = new System.Timers.Timer(1000);
 			}
 			// Hook up the Elapsed event for the timer. 
+			// Unhooked first, so a second call does not run the handler twice a tick.
+			aTime.Elapsed -= OnTimedEvent;
 			aTime.Elapsed += OnTimedEvent;
 			aTime.AutoReset = true;
 			aTime.Enabled = true;

@@ -130,8 +130,9 @@ public class DrivingTests : SceneTest
         for (int i = 0; i < 2000 && !Shown("BustCam"); i++)
         {
             Host.Step();
-            if (Shown("BustCountDown")) frames++;
-            if (Shown("BustCountDown") && !shown.Contains(Text("BustCountDown"))) shown.Add(Text("BustCountDown"));
+            if (!Shown("BustCountDown")) continue;
+            frames++;
+            if (!shown.Contains(Text("BustCountDown"))) shown.Add(Text("BustCountDown"));
         }
         Assert.Equal("3 2 1 0", string.Join(" ", shown));
         Assert.InRange(frames, 148, 152);

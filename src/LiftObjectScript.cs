@@ -18,12 +18,12 @@ public class LiftObjectScript : MonoBehaviour
     private void Update()
     {
         RaycastHit hitInfo;
-        if (Physics.Raycast(base.transform.position, -base.transform.up, out hitInfo))
+        if (Physics.Raycast(transform.position, -transform.up, out hitInfo))
         {
             // Keeps the last hit distance when the ray misses.
             hitDistance = hitInfo.distance;
         }
-        Debug.DrawLine(base.transform.position, hitInfo.point);
+        Debug.DrawLine(transform.position, hitInfo.point);
         // Hysteresis: it becomes lifted only between 3 and 6, and clears only below 2, so heights
         // from 2 to 3 or 6 to 30 keep the previous state.
         if (hitDistance > 3f && hitDistance < 6f)
@@ -59,9 +59,9 @@ public class LiftObjectScript : MonoBehaviour
     {
     }
 
-    private void OnCollisionStay(Collision collobb)
+    private void OnCollisionStay(Collision collObj)
     {
-        if (collobb.gameObject.tag == "Player" && GM.gameState == GameManager.GameState.InGame && !isDone)
+        if (collObj.gameObject.tag == "Player" && GM.gameState == GameManager.GameState.InGame && !isDone)
         {
             if (hitDistance > 2.5f)
             {

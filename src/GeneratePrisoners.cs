@@ -77,7 +77,6 @@ public class GeneratePrisoners : MonoBehaviour
 
     void Start()
     {
-        ReferenceObject = new GameObject[3];
         ReferenceObject = GameObject.FindGameObjectsWithTag("PrisonerPosition");
 
         // Called once here so prisonersCount is known before the loop and the counter text below.
@@ -97,16 +96,16 @@ public class GeneratePrisoners : MonoBehaviour
     // Randomly generates prisoners in the distance
     Vector3 positionPrisoners;
     Quaternion rotationPrisoner;
-    int rnint;
+    int markerIndex;
     GameObject[] TempPolice;
-    GameObject[] prefabCount;
-    int policeINdex;
+    GameObject[] spawnedPrisoners;
+    int policeIndex;
     int count;
     private void PrisonersPositions()
     {
         // Picks marker index 0, 1 or 2, so the scene needs at least three objects tagged
         // PrisonerPosition.
-        rnint = Random.Range(0, 3);
+        markerIndex = Random.Range(0, 3);
 
         // Flags a case does not set, such as hasShield, prisonhasBat, canPatrol and the police
         // fields, keep whatever they already held; as fields they start false.
@@ -120,24 +119,24 @@ public class GeneratePrisoners : MonoBehaviour
                     canAIEnemyHit = true;
                     // X is drawn from the 7 units below the marker's x; y, z and rotation are the
                     // marker's own.
-                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[rnint].transform.position.x, ReferenceObject[rnint].transform.position.x - 7.0f), ReferenceObject[rnint].transform.position.y, ReferenceObject[rnint].transform.position.z);
-                    rotationPrisoner = ReferenceObject[rnint].transform.rotation;
+                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[markerIndex].transform.position.x, ReferenceObject[markerIndex].transform.position.x - 7.0f), ReferenceObject[markerIndex].transform.position.y, ReferenceObject[markerIndex].transform.position.z);
+                    rotationPrisoner = ReferenceObject[markerIndex].transform.rotation;
                     attackCooldown = 3.0f;
                     break;
                 case 2:
                     prisonersCount = 3;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[rnint].transform.position.x, ReferenceObject[rnint].transform.position.x - 7.0f), ReferenceObject[rnint].transform.position.y, ReferenceObject[rnint].transform.position.z);
-                    rotationPrisoner = ReferenceObject[rnint].transform.rotation;
+                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[markerIndex].transform.position.x, ReferenceObject[markerIndex].transform.position.x - 7.0f), ReferenceObject[markerIndex].transform.position.y, ReferenceObject[markerIndex].transform.position.z);
+                    rotationPrisoner = ReferenceObject[markerIndex].transform.rotation;
                     attackCooldown = 3.0f;
                     break;
                 case 3:
                     prisonersCount = 4;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[rnint].transform.position.x, ReferenceObject[rnint].transform.position.x - 7.0f), ReferenceObject[rnint].transform.position.y, ReferenceObject[rnint].transform.position.z);
-                    rotationPrisoner = ReferenceObject[rnint].transform.rotation;
+                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[markerIndex].transform.position.x, ReferenceObject[markerIndex].transform.position.x - 7.0f), ReferenceObject[markerIndex].transform.position.y, ReferenceObject[markerIndex].transform.position.z);
+                    rotationPrisoner = ReferenceObject[markerIndex].transform.rotation;
                     // One chance in three of a stationary prisoner; otherwise it patrols.
                     canPatrol = Random.Range(0, 3) == 0 ? false : true;
                     attackCooldown = 2.5f;
@@ -146,8 +145,8 @@ public class GeneratePrisoners : MonoBehaviour
                     prisonersCount = 5;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[rnint].transform.position.x, ReferenceObject[rnint].transform.position.x - 7.0f), ReferenceObject[rnint].transform.position.y, ReferenceObject[rnint].transform.position.z);
-                    rotationPrisoner = ReferenceObject[rnint].transform.rotation;
+                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[markerIndex].transform.position.x, ReferenceObject[markerIndex].transform.position.x - 7.0f), ReferenceObject[markerIndex].transform.position.y, ReferenceObject[markerIndex].transform.position.z);
+                    rotationPrisoner = ReferenceObject[markerIndex].transform.rotation;
                     attackCooldown = 2.5f;
                     canPatrol = Random.Range(0, 3) == 0 ? false : true;
                     hasShield = false;
@@ -156,8 +155,8 @@ public class GeneratePrisoners : MonoBehaviour
                     prisonersCount = 5;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[rnint].transform.position.x, ReferenceObject[rnint].transform.position.x - 7.0f), ReferenceObject[rnint].transform.position.y, ReferenceObject[rnint].transform.position.z);
-                    rotationPrisoner = ReferenceObject[rnint].transform.rotation;
+                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[markerIndex].transform.position.x, ReferenceObject[markerIndex].transform.position.x - 7.0f), ReferenceObject[markerIndex].transform.position.y, ReferenceObject[markerIndex].transform.position.z);
+                    rotationPrisoner = ReferenceObject[markerIndex].transform.rotation;
                     hasShield = false;
                     canPatrol = Random.Range(0, 2) == 0 ? false : true;
                     attackCooldown = 2.5f;
@@ -166,8 +165,8 @@ public class GeneratePrisoners : MonoBehaviour
                     prisonersCount = 5;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[rnint].transform.position.x, ReferenceObject[rnint].transform.position.x - 7.0f), ReferenceObject[rnint].transform.position.y, ReferenceObject[rnint].transform.position.z);
-                    rotationPrisoner = ReferenceObject[rnint].transform.rotation;
+                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[markerIndex].transform.position.x, ReferenceObject[markerIndex].transform.position.x - 7.0f), ReferenceObject[markerIndex].transform.position.y, ReferenceObject[markerIndex].transform.position.z);
+                    rotationPrisoner = ReferenceObject[markerIndex].transform.rotation;
                     prisonhasBat = false;
                     hasShield = false;
                     canPatrol = Random.Range(0, 2) == 0 ? false : true;
@@ -178,8 +177,8 @@ public class GeneratePrisoners : MonoBehaviour
                     prisonersCount = 5;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[rnint].transform.position.x, ReferenceObject[rnint].transform.position.x - 7.0f), ReferenceObject[rnint].transform.position.y, ReferenceObject[rnint].transform.position.z);
-                    rotationPrisoner = ReferenceObject[rnint].transform.rotation;
+                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[markerIndex].transform.position.x, ReferenceObject[markerIndex].transform.position.x - 7.0f), ReferenceObject[markerIndex].transform.position.y, ReferenceObject[markerIndex].transform.position.z);
+                    rotationPrisoner = ReferenceObject[markerIndex].transform.rotation;
                     prisonhasBat = false;
                     hasShield = false;
                     canPatrol = Random.Range(0, 2) == 0 ? false : true;
@@ -189,8 +188,8 @@ public class GeneratePrisoners : MonoBehaviour
                     prisonersCount = 5;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[rnint].transform.position.x, ReferenceObject[rnint].transform.position.x - 7.0f), ReferenceObject[rnint].transform.position.y, ReferenceObject[rnint].transform.position.z);
-                    rotationPrisoner = ReferenceObject[rnint].transform.rotation;
+                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[markerIndex].transform.position.x, ReferenceObject[markerIndex].transform.position.x - 7.0f), ReferenceObject[markerIndex].transform.position.y, ReferenceObject[markerIndex].transform.position.z);
+                    rotationPrisoner = ReferenceObject[markerIndex].transform.rotation;
                     canPatrol = Random.Range(0, 2) == 0 ? false : true;
                     attackCooldown = 2.0f;
                     break;
@@ -198,8 +197,8 @@ public class GeneratePrisoners : MonoBehaviour
                     prisonersCount = 5;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[rnint].transform.position.x, ReferenceObject[rnint].transform.position.x - 7.0f), ReferenceObject[rnint].transform.position.y, ReferenceObject[rnint].transform.position.z);
-                    rotationPrisoner = ReferenceObject[rnint].transform.rotation;
+                    positionPrisoners = new Vector3(Random.Range(ReferenceObject[markerIndex].transform.position.x, ReferenceObject[markerIndex].transform.position.x - 7.0f), ReferenceObject[markerIndex].transform.position.y, ReferenceObject[markerIndex].transform.position.z);
+                    rotationPrisoner = ReferenceObject[markerIndex].transform.rotation;
                     canPatrol = Random.Range(0, 2) == 0 ? false : true;
                     attackCooldown = 2.0f;
                     break;
@@ -219,7 +218,7 @@ public class GeneratePrisoners : MonoBehaviour
                     canAIEnemyHit = true;
                     // Medium and Hard spawn exactly at the marker's x and z, but take y from the
                     // prisoner prefab.
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
 
                     // Show hint tip on level 1 & 2
                     GameObject.Find("UIManager").GetComponent<UIManager>().hint.SetActive(true);
@@ -228,7 +227,7 @@ public class GeneratePrisoners : MonoBehaviour
                     prisonersCount = 1;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
 
                     // Show hint tip on level 1 & 2
                     GameObject.Find("UIManager").GetComponent<UIManager>().hint.SetActive(true);
@@ -237,13 +236,13 @@ public class GeneratePrisoners : MonoBehaviour
                     prisonersCount = 5;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
                     break;
                 case 4:
                     prisonersCount = 8;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
                     hasShield = false;
                     break;
                 case 5:
@@ -254,7 +253,7 @@ public class GeneratePrisoners : MonoBehaviour
                     // rule in GeneratePrisonersPrefab.
                     canCreatePolice = true;
                     policeCount = 2;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
                     isPoliceAvail = true;
                     hasShield = true;
                     break;
@@ -264,7 +263,7 @@ public class GeneratePrisoners : MonoBehaviour
                     canAIEnemyHit = true;
                     canCreatePolice = true;
                     policeCount = 4;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
                     isPoliceAvail = true;
                     prisonhasBat = false;
                     hasShield = false;
@@ -275,7 +274,7 @@ public class GeneratePrisoners : MonoBehaviour
                     canAIEnemyHit = true;
                     canCreatePolice = true;
                     policeCount = 6;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
                     isPoliceAvail = true;
                     prisonhasBat = false;
                     hasShield = false;
@@ -285,7 +284,7 @@ public class GeneratePrisoners : MonoBehaviour
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
                     canCreatePolice = false;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
                     break;
                 default:
                     break;
@@ -299,7 +298,7 @@ public class GeneratePrisoners : MonoBehaviour
                     prisonersCount = 1;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
                     hasShield = true;
 
                     // Show hint tip on level 1 & 2
@@ -309,7 +308,7 @@ public class GeneratePrisoners : MonoBehaviour
                     prisonersCount = 3;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
                     hasShield = true;
 
                     // Show hint tip on level 1 & 2
@@ -319,14 +318,14 @@ public class GeneratePrisoners : MonoBehaviour
                     prisonersCount = 7;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
                     hasShield = true;
                     break;
                 case 4:
                     prisonersCount = 12;
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
                     hasShield = true;
                     break;
                 case 5:
@@ -335,7 +334,7 @@ public class GeneratePrisoners : MonoBehaviour
                     canAIEnemyHit = true;
                     canCreatePolice = true;
                     policeCount = 2;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
 
                     isPoliceAvail = true;
                     hasShield = true;
@@ -346,7 +345,7 @@ public class GeneratePrisoners : MonoBehaviour
                     canAIEnemyHit = true;
                     canCreatePolice = true;
                     policeCount = 8;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
                     isPoliceAvail = true;
                     prisonhasBat = true;
                     hasShield = true;
@@ -357,7 +356,7 @@ public class GeneratePrisoners : MonoBehaviour
                     canAIEnemyHit = true;
                     canCreatePolice = true;
                     policeCount = 10;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
                     isPoliceAvail = true;
                     prisonhasBat = true;
                     hasShield = true;
@@ -367,7 +366,7 @@ public class GeneratePrisoners : MonoBehaviour
                     canNavAgentMove = false;
                     canAIEnemyHit = true;
                     canCreatePolice = false;
-                    positionPrisoners = new Vector3(ReferenceObject[rnint].transform.position.x, prisoner.transform.position.y, ReferenceObject[rnint].transform.position.z);
+                    positionPrisoners = new Vector3(ReferenceObject[markerIndex].transform.position.x, prisoner.transform.position.y, ReferenceObject[markerIndex].transform.position.z);
                     hasShield = true;
                     break;
                 default:
@@ -399,13 +398,13 @@ public class GeneratePrisoners : MonoBehaviour
         // Integer overload of Random.Range, so the speed is 2 or 3, never 4.
         float prisonerSpeed = Random.Range(2, 4);
         // Sized by prisonersCount, so PrefabIndex must stay below that count.
-        prefabCount = new GameObject[prisonersCount];
+        spawnedPrisoners = new GameObject[prisonersCount];
 
         GameObject prefab = Instantiate(prisoner, positionPrisoners, rotationPrisoner) as GameObject;
         Player.GetComponent<Radar>().createRadarObjects(prefab);
 
         // Add prisoner to array
-        prefabCount[PrefabIndex] = prefab;
+        spawnedPrisoners[PrefabIndex] = prefab;
         #region Create Police
 
         // Police are created only during the first spawn; isPoliceCreated is set further down once
@@ -419,7 +418,7 @@ public class GeneratePrisoners : MonoBehaviour
                 {
                     // Each police stands at a random point up to 22 units in +x and -z from the
                     // chosen marker, at the prisoner prefab's height and rotation.
-                    GameObject police = Instantiate(policeMan, new Vector3(Random.Range(ReferenceObject[rnint].transform.position.x, ReferenceObject[rnint].transform.position.x + 22), prisoner.transform.position.y, Random.Range(ReferenceObject[rnint].transform.position.z, ReferenceObject[rnint].transform.position.z - 22)), prisoner.transform.rotation) as GameObject;
+                    GameObject police = Instantiate(policeMan, new Vector3(Random.Range(ReferenceObject[markerIndex].transform.position.x, ReferenceObject[markerIndex].transform.position.x + 22), prisoner.transform.position.y, Random.Range(ReferenceObject[markerIndex].transform.position.z, ReferenceObject[markerIndex].transform.position.z - 22)), prisoner.transform.rotation) as GameObject;
                     TempPolice[i] = police;
 
                     police.SetActive(true);
@@ -442,7 +441,7 @@ public class GeneratePrisoners : MonoBehaviour
         if (canCreatePolice && policeCount == prisonersCount)
         {
             print("EQUAL");
-            prefabCount[PrefabIndex].GetComponent<NavAgentMove>().FollowObject = TempPolice[PrefabIndex];
+            spawnedPrisoners[PrefabIndex].GetComponent<NavAgentMove>().FollowObject = TempPolice[PrefabIndex];
         }
         else if (canCreatePolice && policeCount > 1)
         {
@@ -451,11 +450,11 @@ public class GeneratePrisoners : MonoBehaviour
             {
                 if (PrefabIndex % 2 == 0)
                 {
-                    prefabCount[PrefabIndex].GetComponent<NavAgentMove>().FollowObject = TempPolice[0];
+                    spawnedPrisoners[PrefabIndex].GetComponent<NavAgentMove>().FollowObject = TempPolice[0];
                 }
                 else
                 {
-                    prefabCount[PrefabIndex].GetComponent<NavAgentMove>().FollowObject = TempPolice[1];
+                    spawnedPrisoners[PrefabIndex].GetComponent<NavAgentMove>().FollowObject = TempPolice[1];
                 }
             }
         }
@@ -464,7 +463,7 @@ public class GeneratePrisoners : MonoBehaviour
             print("OTHER");
             if (isPoliceAvail)
             {
-                foreach (GameObject item in prefabCount)
+                foreach (GameObject item in spawnedPrisoners)
                 {
                     // Slots for prisoners not yet spawned are null.
                     if (item != null)

@@ -39,7 +39,7 @@ public class LevelSelection : MonoBehaviour, IuserInIcentivizedCallback {
     private GameObject lastSelected;
     private Texture lastSelectText;
 
-    static Text CoinSS = null;
+    static Text staticCoinsText = null;
 
     void Awake()
     {
@@ -48,7 +48,7 @@ public class LevelSelection : MonoBehaviour, IuserInIcentivizedCallback {
     void Start()
     {
         Time.timeScale = 1;
-        CoinSS = CoinsText;
+        staticCoinsText = CoinsText;
         UnlockLevelList.initialize();
         TenlogixAds.logScreen("Level Selection");
         BGSound = GameObject.Find("BGsound");
@@ -277,13 +277,13 @@ public class LevelSelection : MonoBehaviour, IuserInIcentivizedCallback {
         public void UnlockLevel(GameObject levelObj)
         {
             // Price is read from the displayed cost label, so that text must parse as an integer.
-            int charPrice =int.Parse( levelObj.transform.FindChild("unlock").FindChild("cost").GetComponent<Text>().text);
-            if (Currency.GetCoinAmount() >= charPrice)
+            int levelPrice =int.Parse( levelObj.transform.FindChild("unlock").FindChild("cost").GetComponent<Text>().text);
+            if (Currency.GetCoinAmount() >= levelPrice)
             {
                 levelObj.GetComponent<Button>().interactable = true;
                 levelObj.transform.FindChild("unlock").gameObject.SetActive(false);
                 // The coin total on screen is refreshed only after the deduction.
-                Currency.UpdateCoins(charPrice, true);
+                Currency.UpdateCoins(levelPrice, true);
                 CoinsText.text = Currency.GetCoinAmount().ToString();
                 UnlockLevelList.AddNewLeveltoList(int.Parse(levelObj.name));
             }
@@ -303,15 +303,15 @@ public class LevelSelection : MonoBehaviour, IuserInIcentivizedCallback {
         }
 
         /// <summary>
-        /// Five seconds after UpdateCoinsText is called, adds 5000 coins and shows them on CoinSS,
-        /// the coin text.
+        /// Five seconds after UpdateCoinsText is called, adds 5000 coins and shows them on the coin
+        /// text, staticCoinsText.
         /// </summary>
         IEnumerator Addcoins()
         {
             yield return new WaitForSeconds(5f);
 
             Currency.UpdateCoins(5000, false);
-            CoinSS.text = Currency.GetCoinAmount().ToString();
+            staticCoinsText.text = Currency.GetCoinAmount().ToString();
         }
         /// <summary>
         /// Sets a static flag so the next Update of a live instance starts the coin coroutine.

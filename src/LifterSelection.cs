@@ -44,9 +44,9 @@ public class LifterSelection : MonoBehaviour,IinAppPurchaseEvents {
     IEnumerator Blink()
     {
         yield return new WaitForSeconds(0.5f);
-        foreach (GameObject I in indicators)
+        foreach (GameObject indicator in indicators)
         {
-            I.gameObject.SetActive(!I.gameObject.activeSelf);
+            indicator.SetActive(!indicator.activeSelf);
         }
         StartCoroutine("Blink");
     }

@@ -107,8 +107,7 @@ public class EndPointCollision : MonoBehaviour
     IEnumerator MakeMan1(string manObject, float time)
     {
         yield return new WaitForSeconds(time);
-        GameObject Man1 = null;
-        Man1 = Instantiate(Resources.Load(manObject)) as GameObject;
+        GameObject Man1 = Instantiate(Resources.Load(manObject)) as GameObject;
         MAN = Man1;
         Man1.transform.position = GM.Bus.transform.GetChild(1).position;
         Man1.transform.rotation = GM.Bus.transform.GetChild(1).rotation;

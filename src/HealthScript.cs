@@ -259,7 +259,7 @@ public class HealthScript : MonoBehaviour {
 			// seconds for the player.
 			Time.timeScale = 0.3f;
 			Camera.main.gameObject.SetActive(false);
-			GameObject.Find("Player").gameObject.transform.FindChild("EndCam").gameObject.SetActive(true);
+			GameObject.Find("Player").transform.FindChild("EndCam").gameObject.SetActive(true);
 
 		}
 
